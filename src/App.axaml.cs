@@ -12,10 +12,8 @@ using Avalonia.Input;
 using Avalonia.Platform;
 
 using RFCoordinator.ViewModels;
-using RFCoordinator.ViewModels.Demodulator;
 using RFCoordinator.Views;
 using RFCoordinator.Models;
-using RFCoordinator.Models.DataModels;
 using RFCoordinator.Utilities;
 using RFCoordinator.Controls;
 
@@ -110,7 +108,7 @@ namespace RFCoordinator
                         if (yes)
                         {
                             AppData.IsTrialVersion = true;
-                            AppData.RegistrationStatus = LicenseResult.TrialUnlocked;
+                            AppData.RegistrationStatus = RegistrationStatus.TrialUnlocked;
                         }
                     }
 
@@ -198,12 +196,11 @@ namespace RFCoordinator
         }
 
         /// <summary>
-        /// Reads the OS from Avalonia's runtime platform service; this needs the platform to be
-        /// initialised, so it is only called after the main window exists.
+        /// Reads the OS from the .NET runtime.
         /// </summary>
-        static Avalonia.Platform.OperatingSystemType GetOperatingSystemType()
+        static OperatingSystemType GetOperatingSystemType()
         {
-            return AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem;
+            return OperatingSystem.IsWindows() ? OperatingSystemType.WinNT : OperatingSystem.IsMacOS() ? OperatingSystemType.OSX : OperatingSystem.IsLinux() ? OperatingSystemType.Linux : OperatingSystemType.Unknown;
         }
 
     }

@@ -6,7 +6,6 @@ using LiveChartsCore;
 using System.Linq;
 using RFCoordinator.Utilities;
 using RFExplorer;
-using RFExplorer.SetupSA;
 using SkiaSharp;
 
 

@@ -107,15 +107,15 @@ public partial class ControlPanel : UserControl
         this._lblMinFreq.Content      = Device.MinFrequencyMHz;
         this._lblMaxFreq.Content      = Device.MaxFrequencyMHz;
         
-        this._numStartFreq.Value    = (double)Settings.CurrentStartFreqMHz;
-        this._numStartFreq.Minimum  = Device.MinFrequencyMHz;
-        this._numStartFreq.Maximum  = Device.MaxFrequencyMHz;
+        this._numStartFreq.Value    = (decimal)Settings.CurrentStartFreqMHz;
+        this._numStartFreq.Minimum  = (decimal)Device.MinFrequencyMHz;
+        this._numStartFreq.Maximum  = (decimal)Device.MaxFrequencyMHz;
 
-        this._numStopFreq.Value   = (double)Settings.CurrentStopFreqMHz;
-        this._numStopFreq.Minimum = Device.MinFrequencyMHz;
-        this._numStopFreq.Maximum = Device.MaxFrequencyMHz;
+        this._numStopFreq.Value   = (decimal)Settings.CurrentStopFreqMHz;
+        this._numStopFreq.Minimum = (decimal)Device.MinFrequencyMHz;
+        this._numStopFreq.Maximum = (decimal)Device.MaxFrequencyMHz;
 
-        this._numThreshold.Value = (double)Settings.CurrentThresholdDBM;
+        this._numThreshold.Value = (decimal)Settings.CurrentThresholdDBM;
 
         UpdateControlPanelLabels();
     }
@@ -502,8 +502,8 @@ public partial class ControlPanel : UserControl
         if (AppData.IsAppExiting)
             return false;
 
-        double dStartFreqMHz = _numStartFreq.Value;
-        double dStopFreqMHz  = _numStopFreq.Value;
+        double dStartFreqMHz = (double)_numStartFreq.Value;
+        double dStopFreqMHz  = (double)_numStopFreq.Value;
 
         if (dStartFreqMHz > Device.MaxFrequencyMHz)
             return false;
@@ -530,7 +530,7 @@ public partial class ControlPanel : UserControl
         if (AppData.IsAppExiting)
             return false;
 
-        double dThresholdDBM = _numThreshold.Value;
+        double dThresholdDBM = (double)_numThreshold.Value;
 
         // The check is written as a negation so that a NaN fails both comparisons and is rejected.
         if (!(dThresholdDBM >= Settings.MinThresholdDBM))
@@ -550,8 +550,8 @@ public partial class ControlPanel : UserControl
     /// </summary>
     private void ErrorMessage_InvalidSettings()
     {
-        _numStartFreq.Value = (double)Settings.CurrentStartFreqMHz;
-        _numStopFreq.Value  = (double)Settings.CurrentStopFreqMHz;
+        _numStartFreq.Value = (decimal)Settings.CurrentStartFreqMHz;
+        _numStopFreq.Value  = (decimal)Settings.CurrentStopFreqMHz;
 
         string strLine0 = string.Format("The supported frequency range is: {0} MHz through {1} MHz.",
                                                         Device.MinFrequencyMHz, Device.MaxFrequencyMHz);
@@ -577,8 +577,8 @@ public partial class ControlPanel : UserControl
         }
 
         // INITIAL CONDITIONS
-        double dStartFreqMHz = _numStartFreq.Value;
-        double dStopFreqMHz  = _numStopFreq.Value;
+        double dStartFreqMHz = (double)_numStartFreq.Value;
+        double dStopFreqMHz  = (double)_numStopFreq.Value;
         // The span is taken from the raw control values before any clamping. The edited start
         // frequency is the fixed end, and the stop frequency is the one that moves.
         double dSpanMHz      = dStopFreqMHz - dStartFreqMHz;
@@ -590,30 +590,30 @@ public partial class ControlPanel : UserControl
             if ((dStopFreqMHz + Device.MinSpanMHz) < Device.MaxFrequencyMHz)
             {
                 // ...THEN SET THE STOP FREQ ONE MINIMUM SPAN ABOVE THE START FREQ
-                Settings.CurrentStartFreqMHz = _numStartFreq.Value;
+                Settings.CurrentStartFreqMHz = (double)_numStartFreq.Value;
                 // For example, with a start of 500 MHz and a minimum span of 4 MHz, the stop
                 // frequency becomes 504 MHz.
-                Settings.CurrentStopFreqMHz  = _numStartFreq.Value + Device.MinSpanMHz;
+                Settings.CurrentStopFreqMHz  = (double)_numStartFreq.Value + Device.MinSpanMHz;
             }
         }
         // IF THE SPAN IS ABOVE ALLOWABLE MAXIMUM...
         else if (dSpanMHz > Device.MaxSpanMHz)
         {
             // SET THE SPAN TO ITS MAXIMUM
-            Settings.CurrentStartFreqMHz = _numStartFreq.Value;
+            Settings.CurrentStartFreqMHz = (double)_numStartFreq.Value;
             // For example, with a start of 500 MHz and a maximum span of 100 MHz, a stop of 700
             // MHz is pulled down to 600 MHz.
-            Settings.CurrentStopFreqMHz  = _numStartFreq.Value + Device.MaxSpanMHz;
+            Settings.CurrentStopFreqMHz  = (double)_numStartFreq.Value + Device.MaxSpanMHz;
         }
         else
         {
-            Settings.CurrentStartFreqMHz = _numStartFreq.Value;
-            Settings.CurrentStopFreqMHz  = _numStopFreq.Value;
+            Settings.CurrentStartFreqMHz = (double)_numStartFreq.Value;
+            Settings.CurrentStopFreqMHz  = (double)_numStopFreq.Value;
         }
 
         // UPDATE UI
-        _numStartFreq.Value = (double)Settings.CurrentStartFreqMHz;
-        _numStopFreq.Value  = (double)Settings.CurrentStopFreqMHz;
+        _numStartFreq.Value = (decimal)Settings.CurrentStartFreqMHz;
+        _numStopFreq.Value  = (decimal)Settings.CurrentStopFreqMHz;
 
         // The old trace belongs to the previous range, so it is cleared before the set is
         // regenerated and the chart is redrawn empty.
@@ -642,8 +642,8 @@ public partial class ControlPanel : UserControl
             return;
         }
 
-        double dStartFreqMHz = _numStartFreq.Value;
-        double tempStop      = _numStopFreq.Value;
+        double dStartFreqMHz = (double)_numStartFreq.Value;
+        double tempStop      = (double)_numStopFreq.Value;
         // This mirrors the start handler with the edited stop frequency as the fixed end, so any
         // span correction moves the start frequency down.
         double dSpanMHz      = tempStop - dStartFreqMHz;
@@ -656,26 +656,26 @@ public partial class ControlPanel : UserControl
             // the controls are rewritten.
             if ((dStartFreqMHz - Device.MinSpanMHz) > Device.MinFrequencyMHz)
             {
-                Settings.CurrentStartFreqMHz = _numStopFreq.Value - Device.MinSpanMHz;
-                Settings.CurrentStopFreqMHz  = _numStopFreq.Value;
+                Settings.CurrentStartFreqMHz = (double)_numStopFreq.Value - Device.MinSpanMHz;
+                Settings.CurrentStopFreqMHz  = (double)_numStopFreq.Value;
             }
         }
         else if (dSpanMHz > Device.MaxSpanMHz)
         {
             // For example, with a stop of 600 MHz and a maximum span of 100 MHz, the start
             // frequency becomes 500 MHz.
-            Settings.CurrentStartFreqMHz = _numStopFreq.Value - Device.MaxSpanMHz;
-            Settings.CurrentStopFreqMHz  = _numStopFreq.Value;
+            Settings.CurrentStartFreqMHz = (double)_numStopFreq.Value - Device.MaxSpanMHz;
+            Settings.CurrentStopFreqMHz  = (double)_numStopFreq.Value;
         }
         else
         {
-            Settings.CurrentStartFreqMHz = _numStartFreq.Value;
-            Settings.CurrentStopFreqMHz  = _numStopFreq.Value;
+            Settings.CurrentStartFreqMHz = (double)_numStartFreq.Value;
+            Settings.CurrentStopFreqMHz  = (double)_numStopFreq.Value;
         }
 
         // UPDATE UI
-        _numStartFreq.Value = (double)Settings.CurrentStartFreqMHz;
-        _numStopFreq.Value  = (double)Settings.CurrentStopFreqMHz;
+        _numStartFreq.Value = (decimal)Settings.CurrentStartFreqMHz;
+        _numStopFreq.Value  = (decimal)Settings.CurrentStopFreqMHz;
 
         Chart.TraceFrequenciesMHz.Clear();
         Chart.TraceAmplitudesDBM.Clear();
@@ -978,7 +978,7 @@ public partial class ControlPanel : UserControl
                 break;
 
             case MessageBox.Avalonia.Enums.ButtonResult.Yes:
-                await Application.Current.Clipboard.SetTextAsync("Smart Frequency Set" + 
+                await AppData.m_MainWindow.Clipboard.SetTextAsync("Smart Frequency Set" + 
                                                     Environment.NewLine + Environment.NewLine + strMessage);
                 break;
         }

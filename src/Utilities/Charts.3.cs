@@ -85,7 +85,7 @@ namespace RFCoordinator.Utilities
 
 
                     // The last trace shows an empty tooltip label.
-                    repetitiveStocksLineSeries2.TooltipLabelFormatter = (chartPoint) =>
+                    repetitiveStocksLineSeries2.YToolTipLabelFormatter = (chartPoint) =>
                     {
                         return $"";
                     };
@@ -116,9 +116,9 @@ namespace RFCoordinator.Utilities
                     repetitiveStocksLineSeries3.GeometryStroke = null;
                     repetitiveStocksLineSeries3.Stroke = new SolidColorPaint(new SkiaSharp.SKColor(0, 224, 0, 80)) { StrokeThickness = 1 };  // Light Green,  slightly transparent
 
-                    repetitiveStocksLineSeries3.TooltipLabelFormatter = (chartPoint) =>
+                    repetitiveStocksLineSeries3.YToolTipLabelFormatter = (chartPoint) =>
                     {
-                        return $"{chartPoint.SecondaryValue.ToString("F2")}, {chartPoint.PrimaryValue}";
+                        return $"{chartPoint.Coordinate.SecondaryValue.ToString("F2")}, {chartPoint.Coordinate.PrimaryValue}";
                     };
 
                 }
@@ -163,9 +163,9 @@ namespace RFCoordinator.Utilities
                             lineSeries_Last.GeometryStroke = null;
                             lineSeries_Last.Stroke = new SolidColorPaint(SKColors.White) { StrokeThickness = 0.5f };
 
-                            lineSeries_Last.TooltipLabelFormatter = (chartPoint) =>
+                            lineSeries_Last.YToolTipLabelFormatter = (chartPoint) =>
                             {
-                                return $"{chartPoint.SecondaryValue.ToString("F2")}, {chartPoint.PrimaryValue.ToString("F0")}";
+                                return $"{chartPoint.Coordinate.SecondaryValue.ToString("F2")}, {chartPoint.Coordinate.PrimaryValue.ToString("F0")}";
                             };
                         }
                     }

@@ -3,10 +3,10 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using ImdSharp;
 using System;
 using System.Threading.Tasks;
-using ImdSharp.Models;
 using RFCoordinator.Models;
 using RFCoordinator.Utilities;
 using RFCoordinator.Views;
+using RFCoordinator.Controls;
 using static System.Runtime.InteropServices.JavaScript.JSType;
 
 namespace RFCoordinator.ViewModels;
@@ -41,7 +41,7 @@ public partial class MainWindowViewModel : ObservableObject
     #region Globals
 
     public static Window? _ourMainWindow { get; set; }
-    public static UserControl? _ourControlPanel { get; set; }
+    public static ControlPanel? _ourControlPanel { get; set; }
     public static UserControl? _ourMonitoredListBox { get; set; }
     public static ItemsControl? _ourListBox { get; set; }
 
