@@ -114,7 +114,7 @@ namespace RFCoordinator.Views
                         try
                         {
                             using (StringReader sreader = new StringReader(client.DownloadString(
-                                "https://downloads.vendor.example/RFCoordinator-Version.xml")))
+                                Environment.GetEnvironmentVariable("RFCOORDINATOR_VERSION_URL") ?? "https://downloads.vendor.example/RFCoordinator-Version.xml")))
                             {
 
                                 XmlReader textReader = XmlReader.Create(sreader);

@@ -4,6 +4,7 @@
 using System.Threading.Tasks;
 using global::Avalonia.Controls;
 using global::Avalonia.Layout;
+using global::Avalonia.Threading;
 using MessageBox.Avalonia.DTO;
 using MessageBox.Avalonia.Enums;
 
@@ -53,59 +54,63 @@ namespace MessageBox.Avalonia
     }
 
     /// <summary>
-    /// Builds the window; Show and ShowDialog end with the button pressed (None when closed).
+    /// Shows the window on the UI thread, from whichever thread asks; Show and ShowDialog end with
+    /// the button pressed (None when the window is closed).
     /// </summary>
     public class MessageBoxStandardWindow
     {
-        public Window Window { get; }
+        private readonly MessageBoxStandardParams _params;
         private readonly TaskCompletionSource<ButtonResult> _result = new TaskCompletionSource<ButtonResult>();
 
         public MessageBoxStandardWindow(MessageBoxStandardParams p)
         {
+            _params = p;
+        }
+
+        public Task<ButtonResult> Show() => Dispatcher.UIThread.InvokeAsync(() => Open(null));
+
+        public Task<ButtonResult> ShowDialog(Window owner) => Dispatcher.UIThread.InvokeAsync(() => Open(owner));
+
+        private Task<ButtonResult> Open(Window owner)
+        {
+            var p = _params;
+            var window = new Window
+            {
+                Title = p.ContentTitle, SizeToContent = SizeToContent.WidthAndHeight,
+                MaxWidth = p.MaxWidth, MaxHeight = p.MaxHeight, CanResize = p.CanResize, Topmost = p.Topmost,
+                WindowStartupLocation = p.WindowStartupLocation
+            };
+            window.Closed += (s, e) => _result.TrySetResult(ButtonResult.None);
+
             var buttons = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 8, HorizontalAlignment = HorizontalAlignment.Right };
             if (p.ButtonDefinitions == ButtonEnum.YesNo)
             {
-                buttons.Children.Add(NewButton("Yes", ButtonResult.Yes));
-                buttons.Children.Add(NewButton("No", ButtonResult.No));
+                buttons.Children.Add(NewButton(window, "Yes", ButtonResult.Yes));
+                buttons.Children.Add(NewButton(window, "No", ButtonResult.No));
             }
             else
             {
-                buttons.Children.Add(NewButton("OK", ButtonResult.Ok));
+                buttons.Children.Add(NewButton(window, "OK", ButtonResult.Ok));
             }
 
             var panel = new DockPanel { Margin = new global::Avalonia.Thickness(12) };
             DockPanel.SetDock(buttons, Dock.Bottom);
             panel.Children.Add(buttons);
             panel.Children.Add(new ScrollViewer { Content = new TextBlock { Text = p.ContentMessage, TextWrapping = global::Avalonia.Media.TextWrapping.Wrap } });
+            window.Content = panel;
 
-            Window = new Window
-            {
-                Title = p.ContentTitle, Content = panel, SizeToContent = SizeToContent.WidthAndHeight,
-                MaxWidth = p.MaxWidth, MaxHeight = p.MaxHeight, CanResize = p.CanResize, Topmost = p.Topmost,
-                WindowStartupLocation = p.WindowStartupLocation
-            };
-            Window.Closed += (s, e) => _result.TrySetResult(ButtonResult.None);
+            if (owner == null)
+                window.Show();
+            else
+                _ = window.ShowDialog(owner);
+            return _result.Task;
         }
 
-        private Button NewButton(string text, ButtonResult result)
+        private Button NewButton(Window window, string text, ButtonResult result)
         {
             var button = new Button { Content = text, Name = "btn" + text };
-            button.Click += (s, e) => { _result.TrySetResult(result); Window.Close(); };
+            button.Click += (s, e) => { _result.TrySetResult(result); window.Close(); };
             return button;
-        }
-
-        public Task<ButtonResult> Show()
-        {
-            Window.Show();
-            return _result.Task;
-        }
-
-        public Task<ButtonResult> ShowDialog(Window owner)
-        {
-            if (owner == null)
-                return Show();
-            _ = Window.ShowDialog(owner);
-            return _result.Task;
         }
     }
 }
