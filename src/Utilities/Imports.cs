@@ -50,7 +50,7 @@ namespace RFCoordinator.Utilities
         /// </summary>
         public static void ExportSpectrumTrace(string path)
         {
-            WriteCsvFile("Export Spectrum Trace", path, Chart.TraceFrequenciesMHz.Select((f, i) =>
+            File.WriteAllLines(path, Chart.TraceFrequenciesMHz.Select((f, i) =>
                 string.Format(CultureInfo.InvariantCulture, "{0},{1}", f, Chart.TraceAmplitudesDBM[i])).ToList());
         }
 
@@ -61,7 +61,7 @@ namespace RFCoordinator.Utilities
         public static void ExportFrequencySet(string path)
         {
             int[] ranks = new int[4];
-            WriteCsvFile("Export Smart Frequency Set", path, Monitored.MonitoredFreqsMHz.Select(f =>
+            File.WriteAllLines(path, Monitored.MonitoredFreqsMHz.Select(f =>
             {
                 Stringency stringency = Support.GetStringency(f.ToString());
                 return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", ++ranks[(int)stringency], f, stringency);
@@ -100,7 +100,7 @@ namespace RFCoordinator.Utilities
         /// </summary>
         public static void DisplayImportedCsvFile(string title, string text)
         {
-            Support.MyMessageBox(title, text.Length > 0 ? text : "None imported.", 500, 800);
+            Support.MyMessageBox(title, text, 500, 800);
         }
 
         private static async Task OpenCsvFile(string title, Action<string> import)
@@ -204,15 +204,6 @@ namespace RFCoordinator.Utilities
             return rows;
         }
 
-        private static void WriteCsvFile(string title, string path, List<string> lines)
-        {
-            if (lines.Count == 0)
-            {
-                Support.MyMessageBox(title, "There is nothing to export; no file was written.", 500, 800);
-                return;
-            }
-            File.WriteAllLines(path, lines);
-        }
 
         private static double[] ParseMHz(string[] fields, int count)
         {

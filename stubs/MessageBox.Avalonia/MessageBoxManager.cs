@@ -67,9 +67,10 @@ namespace MessageBox.Avalonia
             _params = p;
         }
 
-        public Task<ButtonResult> Show() => Dispatcher.UIThread.InvokeAsync(() => Open(null));
+        public Task<ButtonResult> Show() => ShowDialog(null);
 
-        public Task<ButtonResult> ShowDialog(Window owner) => Dispatcher.UIThread.InvokeAsync(() => Open(owner));
+        public Task<ButtonResult> ShowDialog(Window owner) =>
+            Dispatcher.UIThread.CheckAccess() ? Open(owner) : Dispatcher.UIThread.InvokeAsync(() => Open(owner));
 
         private Task<ButtonResult> Open(Window owner)
         {
