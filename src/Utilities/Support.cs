@@ -8,6 +8,7 @@ using LiveChartsCore;
 using LiveChartsCore.Defaults;
 using MessageBox.Avalonia;
 using MessageBox.Avalonia.Enums;
+using RFCoordinator.Controls;
 using RFCoordinator.Models;
 using RFCoordinator.Views;
 using RFExplorer;
@@ -118,40 +119,238 @@ namespace RFCoordinator.Utilities
 
         public static RFECommunicator OurRfExplorer;
 
+        /// <summary>
+        /// Bumped by every OnStartScan, so a scan loop still waiting on a sweep ends when a newer one
+        /// has started.
+        /// </summary>
+        private static int s_ScanGeneration;
+
+        /// <summary>
+        /// How many full traces the running mean in Models.Chart.AveragedTraceAmplitudesDBM holds.
+        /// </summary>
+        private static int s_CountAveragedTraces;
+
+        /// <summary>
+        /// Connects the analyzer, fills Device from what it reports and sets it to the range in
+        /// Settings. False when no analyzer answers.
+        /// </summary>
         public static Task<bool> OnLoadRfeModule()
         {
-            return Task.FromResult(false);
-        }
+            RFECommunicator rfExplorer = new RFECommunicator();
+            if (!rfExplorer.Connect())
+            {
+                OurRfExplorer = null;
+                return Task.FromResult(false);
+            }
+            OurRfExplorer = rfExplorer;
 
-        public static Task<bool> OnTestConnect()
-        {
-            return Task.FromResult(false);
-        }
+            Device.SerialNumber = OurRfExplorer.SerialNumber;
+            Device.RadioModule = OurRfExplorer.RadioModule;
+            Device.MinFrequencyMHz = OurRfExplorer.MinFrequencyMHz;
+            Device.MaxFrequencyMHz = OurRfExplorer.MaxFrequencyMHz;
+            Device.SweepPoints = OurRfExplorer.SweepPoints;
 
-        public static Task<bool> RfExplorer_LcdOnOff(int onOff)
-        {
+            OurRfExplorer.SetStartStop((ulong)(Settings.CurrentStartFreqMHz * 1000000), (ulong)(Settings.CurrentStopFreqMHz * 1000000));
             return Task.FromResult(true);
         }
 
-        public static Task ErrorMessage_RFExplorer_InvalidSweepSteps(int sweepPoints)
+        /// <summary>
+        /// Tells that no RF Explorer was found; its Cancel closes the program.
+        /// </summary>
+        public static Task<bool> OnTestConnect()
         {
-            return Task.CompletedTask;
+            var w = new ConnectWindow();
+            AppData.m_ConnectWindow = w;
+            w.DataContext = AppData.m_ConnectViewModel;
+            w.Show();
+
+            return Task.FromResult(false);
+        }
+
+        /// <summary>
+        /// 1 turns the analyzer's display on, 0 off; true when the analyzer then reports that state.
+        /// </summary>
+        public static Task<bool> RfExplorer_LcdOnOff(int onOff)
+        {
+            OurRfExplorer.SetLcd(onOff == 1);
+            return Task.FromResult(OurRfExplorer.LcdOn == (onOff == 1));
+        }
+
+        public static async Task ErrorMessage_RFExplorer_InvalidSweepSteps(int sweepPoints)
+        {
+            string msg = $"The RF Explorer reports {sweepPoints} sweep points, but RFCoordinator needs an RF Explorer with 112 sweep points.";
+            await Utilities.MyMessageBox.ShowSimple("RF EXPLORER ERROR", msg);
         }
 
         public static void OnStartScan()
         {
+            AppData.IsPermittedToScan = true;
+            _ = RfExplorer_LcdOnOff(0);
+
+            Subscan.AccumulatorX.Clear();
+            Subscan.AccumulatorY.Clear();
+            Subscan.Count_Accumulator = 0;
+
+            ScanLoop(++s_ScanGeneration);
         }
 
+        /// <summary>
+        /// Sweeps sub-scan after sub-scan until OnStopScan (or OnTestClear) withdraws the permission.
+        /// </summary>
+        private static async void ScanLoop(int generation)
+        {
+            try
+            {
+                double startMHz = Settings.CurrentStartFreqMHz.Value;
+                while (AppData.IsPermittedToScan && generation == s_ScanGeneration)
+                {
+                    double stopMHz = Math.Min(startMHz + Device.MinSpanMHz, Settings.CurrentStopFreqMHz.Value);
+
+                    var (frequenciesMHz, amplitudesDBM) = await SweepSubscan(startMHz, stopMHz);
+
+                    // Stopped (or restarted) while the analyzer swept: this sub-scan is dropped.
+                    if (!AppData.IsPermittedToScan || generation != s_ScanGeneration)
+                        break;
+
+                    AddSubscan(frequenciesMHz, amplitudesDBM);
+                    startMHz = stopMHz;
+                    if (stopMHz >= Settings.CurrentStopFreqMHz.Value)
+                    {
+                        ShowFullTrace();
+                        startMHz = Settings.CurrentStartFreqMHz.Value;
+                    }
+                    await Charts.UpdateSpectrumTraceChart(MainWindow.OurSpectrumChart, true, true, false);
+
+                    await Task.Delay(50);
+                }
+            }
+            catch (Exception ex)
+            {
+                MyException(__FILE__(), __LINE__(), ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// One analyzer sweep from startMHz to stopMHz, the sweep itself off the UI thread; the
+        /// frequencies are those of the range the analyzer reports it was set to.
+        /// </summary>
+        private static async Task<(double[], double[])> SweepSubscan(double startMHz, double stopMHz)
+        {
+            RFECommunicator rfExplorer = OurRfExplorer;
+            rfExplorer.SetStartStop((ulong)(startMHz * 1000000), (ulong)(stopMHz * 1000000));
+            double firstMHz = rfExplorer.StartHz / 1e6;
+            double lastMHz = rfExplorer.StopHz / 1e6;
+
+            double[] amplitudesDBM = await Task.Run(() => rfExplorer.Sweep());
+
+            double[] frequenciesMHz = new double[amplitudesDBM.Length];
+            for (int i = 0; i < amplitudesDBM.Length; i++)
+            {
+                frequenciesMHz[i] = firstMHz + i * (lastMHz - firstMHz) / (amplitudesDBM.Length - 1);
+            }
+            return (frequenciesMHz, amplitudesDBM);
+        }
+
+        /// <summary>
+        /// Appends a sub-scan to the accumulator; the autoscale follows the data.
+        /// </summary>
+        private static void AddSubscan(double[] frequenciesMHz, double[] amplitudesDBM)
+        {
+            Subscan.AccumulatorX.AddRange(frequenciesMHz);
+            Subscan.AccumulatorY.AddRange(amplitudesDBM);
+            Subscan.Count_Accumulator = Subscan.AccumulatorX.Count;
+
+            if (Subscan.ApplyAutoscaling)
+            {
+                // Whole 10 dB steps around the data swept so far and the last full trace.
+                var amplitudes = Subscan.AccumulatorY.Concat(Models.Chart.TraceAmplitudesDBM).ToList();
+                Subscan.Autoscale_MinY = Math.Floor(amplitudes.Min() / 10) * 10 - 10;
+                Subscan.Autoscale_MaxY = Math.Ceiling(amplitudes.Max() / 10) * 10 + 10;
+            }
+        }
+
+        /// <summary>
+        /// The accumulator, now covering the range, becomes the full trace and joins the running
+        /// mean; the accumulator restarts and the rows show the new trace.
+        /// </summary>
+        private static void ShowFullTrace()
+        {
+            Models.Chart.TraceFrequenciesMHz.Clear();
+            Models.Chart.TraceFrequenciesMHz.AddRange(Subscan.AccumulatorX);
+            Models.Chart.TraceAmplitudesDBM.Clear();
+            Models.Chart.TraceAmplitudesDBM.AddRange(Subscan.AccumulatorY);
+
+            // A trace over other frequencies than the averaged ones starts the mean anew.
+            if (!Models.Chart.AveragedFrequenciesMHz.SequenceEqual(Models.Chart.TraceFrequenciesMHz))
+            {
+                Models.Chart.AveragedFrequenciesMHz.Clear();
+                Models.Chart.AveragedFrequenciesMHz.AddRange(Models.Chart.TraceFrequenciesMHz);
+                Models.Chart.AveragedTraceAmplitudesDBM.Clear();
+                Models.Chart.AveragedTraceAmplitudesDBM.AddRange(Models.Chart.TraceAmplitudesDBM);
+                s_CountAveragedTraces = 1;
+            }
+            else
+            {
+                s_CountAveragedTraces++;
+                for (int i = 0; i < Models.Chart.AveragedTraceAmplitudesDBM.Count; i++)
+                {
+                    Models.Chart.AveragedTraceAmplitudesDBM[i] += (Models.Chart.TraceAmplitudesDBM[i] - Models.Chart.AveragedTraceAmplitudesDBM[i]) / s_CountAveragedTraces;
+                }
+            }
+
+            Subscan.AccumulatorX.Clear();
+            Subscan.AccumulatorY.Clear();
+            Subscan.Count_Accumulator = 0;
+
+            // Not cleared first, so each row's timecourse gets one more dot per full trace.
+            MonitoredItem.PopulateRows(Settings.IsStrictestChecked, Settings.IsModerateChecked, Settings.IsLenientChecked, false);
+        }
+
+        /// <summary>
+        /// Ends the scan, turns the analyzer's display back on and sets it to its full range.
+        /// </summary>
         public static void OnStopScan()
         {
+            AppData.IsPermittedToScan = false;
+            _ = RfExplorer_LcdOnOff(1);
+            OurRfExplorer.SetStartStop((ulong)(Device.MinFrequencyMHz * 1000000), (ulong)(Device.MaxFrequencyMHz * 1000000));
         }
 
-        public static void OnTestDemoScan()
+        /// <summary>
+        /// One full sweep of the range in sub-scans, shown once: trace, chart and rows.
+        /// </summary>
+        public static async void OnTestDemoScan()
         {
+            try
+            {
+                AppData.IsPermittedToScan = true;
+
+                Subscan.AccumulatorX.Clear();
+                Subscan.AccumulatorY.Clear();
+                Subscan.Count_Accumulator = 0;
+
+                double startMHz = Settings.CurrentStartFreqMHz.Value;
+                double stopMHz;
+                do
+                {
+                    stopMHz = Math.Min(startMHz + Device.MinSpanMHz, Settings.CurrentStopFreqMHz.Value);
+                    var (frequenciesMHz, amplitudesDBM) = await SweepSubscan(startMHz, stopMHz);
+                    AddSubscan(frequenciesMHz, amplitudesDBM);
+                    startMHz = stopMHz;
+                } while (stopMHz < Settings.CurrentStopFreqMHz.Value);
+
+                ShowFullTrace();
+                await Charts.UpdateSpectrumTraceChart(MainWindow.OurSpectrumChart, true, true, false);
+            }
+            catch (Exception ex)
+            {
+                MyException(__FILE__(), __LINE__(), ex.Message);
+            }
         }
 
         public static void OnTestRFE()
         {
+            AppData.OurDataContext.OnTestSerial();
         }
 
         #endregion RF Explorer
