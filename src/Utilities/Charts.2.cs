@@ -91,6 +91,7 @@ namespace RFCoordinator.Utilities
             {
             };
 
+            xAxis.IsVisible = false;
             yAxis.IsVisible = false;
 
             lvChart.XAxes = new List<Axis> { xAxis };
