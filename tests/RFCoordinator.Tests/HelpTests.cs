@@ -5,6 +5,7 @@ using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Interactivity;
 using RFCoordinator.Models;
+using RFCoordinator.Utilities;
 using Xunit;
 
 namespace RFCoordinator.Tests
@@ -37,6 +38,25 @@ namespace RFCoordinator.Tests
 
             Assert.Equal("2.3.4", await CheckLatestVersion(new Uri(file).AbsoluteUri));
             Assert.Equal("", await CheckLatestVersion(new Uri(file + ".missing").AbsoluteUri));
+        }
+
+        [AvaloniaFact]
+        public async Task AboutBoxShowsVersionDriversAndAnalyzerSerial()
+        {
+            Assert.NotNull(TestApp.MainWindow);
+            AppData.VersionNumber = typeof(App).Assembly.GetName().Version.ToString();
+            Assert.True(await Support.OnLoadRfeModule());
+
+            AppData.OurDataContext.AboutCommand();
+            var about = AppData.m_AboutBox;
+
+            Assert.Equal($"Version: {AppData.VersionNumber}", about.FindControl<Label>("lblVersion").Content);
+            Assert.Equal("Installed USB-Serial Driver:  NONE", about.FindControl<TextBlock>("txtDriverInstalled").Text);
+            Assert.Equal("Loaded USB-Serial Driver:  NONE", about.FindControl<TextBlock>("txtDriverLoaded").Text);
+            Assert.Equal($"Device S/N:  {Support.OurRfExplorer.SerialNumber}", about.FindControl<TextBlock>("txtDeviceSerial").Text);
+
+            about.FindControl<Button>("btnExit").RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+            Assert.False(about.IsVisible);
         }
     }
 }
