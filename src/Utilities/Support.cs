@@ -187,9 +187,7 @@ namespace RFCoordinator.Utilities
             AppData.IsPermittedToScan = true;
             _ = RfExplorer_LcdOnOff(0);
 
-            Subscan.AccumulatorX.Clear();
-            Subscan.AccumulatorY.Clear();
-            Subscan.Count_Accumulator = 0;
+            ClearAccumulator();
 
             ScanLoop(++s_ScanGeneration);
         }
@@ -298,12 +296,17 @@ namespace RFCoordinator.Utilities
                 }
             }
 
-            Subscan.AccumulatorX.Clear();
-            Subscan.AccumulatorY.Clear();
-            Subscan.Count_Accumulator = 0;
+            ClearAccumulator();
 
             // Not cleared first, so each row's timecourse gets one more dot per full trace.
             MonitoredItem.PopulateRows(Settings.IsStrictestChecked, Settings.IsModerateChecked, Settings.IsLenientChecked, false);
+        }
+
+        private static void ClearAccumulator()
+        {
+            Subscan.AccumulatorX.Clear();
+            Subscan.AccumulatorY.Clear();
+            Subscan.Count_Accumulator = 0;
         }
 
         /// <summary>
@@ -325,9 +328,7 @@ namespace RFCoordinator.Utilities
             {
                 AppData.IsPermittedToScan = true;
 
-                Subscan.AccumulatorX.Clear();
-                Subscan.AccumulatorY.Clear();
-                Subscan.Count_Accumulator = 0;
+                ClearAccumulator();
 
                 double startMHz = Settings.CurrentStartFreqMHz.Value;
                 double stopMHz;
