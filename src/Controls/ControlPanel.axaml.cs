@@ -586,8 +586,8 @@ public partial class ControlPanel : UserControl
         // IF THE SPAN IS BELOW ALLOWABLE MINIMUM...
         if (dSpanMHz < Device.MinSpanMHz)
         {
-            // AND IF THE SPAN CAN BE EXPANDED ABOVE THE STOP FREQ...
-            if ((dStopFreqMHz + Device.MinSpanMHz) < Device.MaxFrequencyMHz)
+            // AND IF THE SPAN CAN BE EXPANDED ABOVE THE START FREQ...
+            if ((dStartFreqMHz + Device.MinSpanMHz) < Device.MaxFrequencyMHz)
             {
                 // ...THEN SET THE STOP FREQ ONE MINIMUM SPAN ABOVE THE START FREQ
                 Settings.CurrentStartFreqMHz = (double)_numStartFreq.Value;
@@ -654,7 +654,7 @@ public partial class ControlPanel : UserControl
         {
             // If there is no room below, Settings keeps the last range and the edit is undone when
             // the controls are rewritten.
-            if ((dStartFreqMHz - Device.MinSpanMHz) > Device.MinFrequencyMHz)
+            if ((tempStop - Device.MinSpanMHz) > Device.MinFrequencyMHz)
             {
                 Settings.CurrentStartFreqMHz = (double)_numStopFreq.Value - Device.MinSpanMHz;
                 Settings.CurrentStopFreqMHz  = (double)_numStopFreq.Value;
@@ -940,6 +940,10 @@ public partial class ControlPanel : UserControl
     private void OnGenerateAndDisplayFrequencySet()
     {
         OnGenerateFrequencySet();
+
+        // A failed generation before any set has already shown its error; there is nothing to show.
+        if (smartImdFreeTxs == null)
+            return;
 
         string strMessage = "";
         ComposeFrequencySetMessage(ref strMessage);

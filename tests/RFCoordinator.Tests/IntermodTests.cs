@@ -12,8 +12,10 @@ using Avalonia.VisualTree;
 using ImdSharp;
 using LiveChartsCore.Defaults;
 using LiveChartsCore.SkiaSharpView;
+using RFCoordinator.Controls;
 using RFCoordinator.Models;
 using RFCoordinator.Utilities;
+using RFCoordinator.ViewModels;
 using Xunit;
 
 namespace RFCoordinator.Tests
@@ -108,7 +110,7 @@ namespace RFCoordinator.Tests
         }
 
         [AvaloniaFact]
-        public void StartEditUnderMinimumSpanIsClampedAndRegenerates()
+        public void StartAndStopEditsUnderMinimumSpanAreClampedInsideTheDevice()
         {
             SetDevice();
             Generate();
@@ -121,6 +123,14 @@ namespace RFCoordinator.Tests
                 Assert.Equal(572m, Find<NumericUpDown>("NumStopFreq").Value);
                 Assert.NotEmpty(Monitored.MonitoredFreqsMHz);
                 Assert.All(Monitored.MonitoredFreqsMHz, f => Assert.InRange(f, 568, 572));
+
+                // No room for the minimum span above a start near the top, nor below a stop near
+                // the bottom: the range stays as it was.
+                Edit("NumStartFreq", 958);
+                Assert.Equal((568.0, 572.0), (Settings.CurrentStartFreqMHz, Settings.CurrentStopFreqMHz));
+                Edit("NumStopFreq", 2);
+                Assert.Equal((568.0, 572.0), (Settings.CurrentStartFreqMHz, Settings.CurrentStopFreqMHz));
+                Assert.Equal(568m, Find<NumericUpDown>("NumStartFreq").Value);
             }
             finally
             {
@@ -155,6 +165,34 @@ namespace RFCoordinator.Tests
                 Settings.IsGenLockChecked = false;
                 Edit("NumThreshold", -80);
                 RestoreRange();
+            }
+        }
+
+        [AvaloniaFact]
+        public void UnlockingBeforeAnySetWhileGenerationFailsReportsTheConflict()
+        {
+            _ = TestApp.MainWindow;
+            var panel = TestApp.ControlPanel;
+            var fresh = new ControlPanel();
+            var opened = new List<Window>();
+            using var handler = Window.WindowOpenedEvent.AddClassHandler(typeof(Window), (s, e) => opened.Add((Window)s));
+            Intermod.ReservedFrequenciesList_FrequenciesMHz.Add(485.5);
+            Intermod.LockoutBandsList_LowerFreqMHz.Add(485);
+            Intermod.LockoutBandsList_UpperFreqMHz.Add(486);
+            try
+            {
+                Click(fresh.FindControl<CheckBox>("chkGenLock"));
+
+                Assert.False(Settings.IsGenLockChecked);
+                Assert.Equal("INTERMOD ERROR", Assert.Single(opened).Title);
+            }
+            finally
+            {
+                opened.ForEach(w => w.Close());
+                MainWindowViewModel._ourControlPanel = panel;
+                Intermod.ReservedFrequenciesList_FrequenciesMHz.Clear();
+                Intermod.LockoutBandsList_LowerFreqMHz.Clear();
+                Intermod.LockoutBandsList_UpperFreqMHz.Clear();
             }
         }
 
