@@ -141,7 +141,7 @@ public partial class MonitoredItem : UserControl
 						// Clear out all the data for the chart
 						if (chart2.Series != null)
 						{
-							((ISeries)chart2.Series).Values = null;
+							chart2.Series = null;
 						}
 					}
 					else
@@ -273,7 +273,7 @@ public partial class MonitoredItem : UserControl
 					if (chart1.Series != null)
 					{
 						// Clear out all the data for the chart
-						((ISeries)chart1.Series).Values = null;
+						chart1.Series = null;
 					}
 				}
 
@@ -283,7 +283,7 @@ public partial class MonitoredItem : UserControl
 					// NOTE: In "FreqsOnly" space, we do NOT want to show scrolling data in CHART #2
 					if (chart2.Series != null)
 					{
-						((ISeries)chart2.Series).Values = null;
+						chart2.Series = null;
 					}
 				}
 

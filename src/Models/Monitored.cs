@@ -195,17 +195,17 @@ namespace RFCoordinator.Models
                 foreach (var index in IndicesOfMonitoredFreqsInTraceData)
                 {
                     // The window reaches up to 8 points on each side and is clamped to the trace
-                    // bounds. The upper end is exclusive, so for index 20 the points scanned are
-                    // 12 through 27.
+                    // bounds, both ends included, so for index 20 the points scanned are 12
+                    // through 28. A frequency outside the trace (index -1) has an empty window.
                     var index_Left = (int)index - 8;
                     if (index_Left < 0) index_Left = 0;
-                    var index_Right = (int)index + 8;
+                    var index_Right = index < 0 ? -1 : (int)index + 8;
                     if (index_Right > (TraceFrequenciesMHz.Count - 1)) index_Right = TraceFrequenciesMHz.Count - 1;
 
-                    // Stays -9999 when the window holds no points, for example when the clamped
-                    // left and right ends meet.
+                    // Stays -9999 when the window holds no points, which draws the row's bar
+                    // without green or red.
                     double maxAmp = -9999;
-                    for (int i = index_Left; i < index_Right; i++)
+                    for (int i = index_Left; i <= index_Right; i++)
                     {
                         if (TraceAmplitudesDBM[i] > maxAmp)
                         {

@@ -139,7 +139,7 @@ namespace RFCoordinator.Utilities
                     if (bShowAccumulatingSubscans)
                     {
                         // Avoids an index out of bounds exception (using [length - 2])
-                        if (length >= 112)
+                        if (length >= 2)
                         {
                             double minAmpl = Models.Subscan.Defaultscale_MinY;
                             double maxAmpl = Models.Subscan.Defaultscale_MaxY;
@@ -185,10 +185,9 @@ namespace RFCoordinator.Utilities
 
                 CreateFrequencySetCollectionSeriesPoints(ref dotSeries_OK, ref dotSeries_Moderate, ref dotSeries_NotOK);
 
-                // When all three traces are selected, the chart's series are left as they were and
-                // only the axes are refreshed.
                 if (bShowAccumulatingSubscans && bShowLastTrace && bShowAverageTrace) // 3 things Showing In Chart
                 {
+                    lvChart.Series = new ISeries[] { repetitiveStocksLineSeries1, lineSeries_Last, repetitiveStocksLineSeries2, repetitiveStocksLineSeries3, lineSeries_Threshold, dotSeries_OK, dotSeries_Moderate, dotSeries_NotOK };
                 }
                 else if (bShowAccumulatingSubscans && bShowLastTrace) // 2 things Showing In Chart: Ready for Chart.series.add(s);
                 {

@@ -148,6 +148,65 @@ namespace RFCoordinator.Tests
         }
 
         [AvaloniaFact]
+        public async Task RowsRefilledWithoutClearingDropTheirChartDataAndKeepEveryRow()
+        {
+            await PrepareScan();
+            Click("BtnTestScan");
+            await Until(() => TimecourseDots(1) == 1);
+
+            AppData.IsPermittedToScan = false;
+            MonitoredItem.PopulateRows(true, true, true, false);
+            Assert.Equal(0, TimecourseDots(1));
+            Assert.Equal("512.000", Row(1).Find<Label>("LblMonitoredFreqMHz").Content);
+
+            AppData.IsPermittedToScan = true;
+            MonitoredItem.PopulateRows(true, true, true, false);
+            Assert.Equal(1, TimecourseDots(1));
+            MonitoredItem.PopulateFreqsOnly(true, true, true, false);
+            Assert.Equal(0, TimecourseDots(1));
+            Assert.Null(Row(1).Find<CartesianChart>("LvChart1").Series);
+            Assert.Equal("512.000", Row(1).Find<Label>("LblMonitoredFreqMHz").Content);
+        }
+
+        [AvaloniaFact]
+        public async Task RowOutsideTheTraceTakesNoReadingFromItsFirstPoints()
+        {
+            await PrepareScan();
+            for (int i = 0; i <= 1000; i++)
+            {
+                Chart.TraceFrequenciesMHz.Add(470 + i * 0.1);
+                Chart.TraceAmplitudesDBM.Add(i < 10 ? -40 : -105);
+            }
+            Monitored.MonitoredFreqsMHz[0] = Monitored.StrictestFreqsMHz[0] = 600;
+            AppData.IsPermittedToScan = true;
+
+            MonitoredItem.PopulateRows(true, true, true);
+
+            Assert.Equal(SKColors.Transparent, BarColor(0));
+            Assert.Equal(SKColors.Green, BarColor(1));
+            Chart.TraceFrequenciesMHz.Clear();
+            Chart.TraceAmplitudesDBM.Clear();
+        }
+
+        [AvaloniaFact]
+        public async Task SpectrumChartShowsAllThreeTracesWhenAllAreSelected()
+        {
+            await PrepareScan();
+            AppData.IsPermittedToScan = false;
+            Click("BtnTestScan");
+            await Until(() => Chart.TraceFrequenciesMHz.Count == 25 * 112);
+            Subscan.AccumulatorX.AddRange(Chart.TraceFrequenciesMHz.Take(112));
+            Subscan.AccumulatorY.AddRange(Chart.TraceAmplitudesDBM.Take(112));
+            Subscan.Count_Accumulator = 112;
+
+            await Charts.UpdateSpectrumTraceChart(MainWindow.OurSpectrumChart, true, true, true);
+
+            var lengths = MainWindow.OurSpectrumChart.Series.OfType<LineSeries<ObservablePoint>>()
+                .Select(s => (s.Values as ObservablePoint[])?.Length ?? 0).ToList();
+            Assert.Equal(new[] { 112, 2, 25 * 112, 25 * 112 }, lengths.Take(4));
+        }
+
+        [AvaloniaFact]
         public async Task TestRfeShowsWhatTheAnalyzerReportsOrThatNoneAnswered()
         {
             await PrepareScan();
