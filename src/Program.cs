@@ -25,7 +25,7 @@ internal class Program
         }
         catch
         {
-            return null;
+            throw;
         }
 
         // Referencing a type from the LiveChartsCore Avalonia assembly makes sure that assembly is

@@ -11,14 +11,14 @@ public class SerialViewModel : ViewModelBase
 {
     #region Events
     /// <summary>
-    /// Closes the connect and main windows before signalling cancellation, so listeners on the
+    /// Closes the serial and main windows before signalling cancellation, so listeners on the
     /// token run after those windows are closed.
     /// </summary>
     public void OnCancel()
     {
-        if (null != AppData.m_ConnectWindow)
+        if (null != AppData.m_SerialWindow)
         {
-            AppData.m_ConnectWindow.Close();
+            AppData.m_SerialWindow.Close();
         }
 
         if (null != AppData.m_MainWindow)

@@ -1,6 +1,7 @@
 using Avalonia.Controls;
 using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
+using Avalonia.Threading;
 using MessageBox.Avalonia.Enums;
 using MessageBox.Avalonia;
 using RFCoordinator.Models;
@@ -78,7 +79,7 @@ namespace RFCoordinator.Views
                     // already showing.
                     await Task.Delay(3000);
                     string strLatestVersion = await CheckLatestVersion();
-                    if (strLatestVersion != null )
+                    if (!string.IsNullOrEmpty(strLatestVersion))
                     {
                         _txtLatest.Text = strLatestVersion;
                     }
@@ -152,12 +153,15 @@ namespace RFCoordinator.Views
                         }
                         catch (Exception e)
                         {
-                            // Both download and parse failures are reported here, and Show is not
-                            // awaited.
+                            // Both download and parse failures are reported here, on the UI thread,
+                            // and Show is not awaited.
                             string strMessage = $"ERROR: File:{S3Utils.__FILE__()}, Line{S3Utils.__LINE__()}, Message: {e.Message}";
-                            var box = MessageBoxManager.GetMessageBoxStandardWindow("VERSION ERROR",
-                                strMessage, ButtonEnum.Ok, MessageBox.Avalonia.Enums.Icon.None, WindowStartupLocation.CenterScreen);
-                            _ = box.Show();
+                            Dispatcher.UIThread.Post(() =>
+                            {
+                                var box = MessageBoxManager.GetMessageBoxStandardWindow("VERSION ERROR",
+                                    strMessage, ButtonEnum.Ok, MessageBox.Avalonia.Enums.Icon.None, WindowStartupLocation.CenterScreen);
+                                _ = box.Show();
+                            });
                             return null;
                         }
                     }

@@ -37,7 +37,7 @@ namespace RFCoordinator.Tests
             File.WriteAllText(file, "<theapp><name>RFCoordinator</name><version>2.03.4</version></theapp>");
 
             Assert.Equal("2.3.4", await CheckLatestVersion(new Uri(file).AbsoluteUri));
-            Assert.Equal("", await CheckLatestVersion(new Uri(file + ".missing").AbsoluteUri));
+            Assert.Equal("0.0.0.0", await CheckLatestVersion(new Uri(file + ".missing").AbsoluteUri));
         }
 
         [AvaloniaFact]
