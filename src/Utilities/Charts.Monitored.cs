@@ -28,23 +28,23 @@ namespace RFCoordinator.Utilities
 
             // Axis limits use magnitudes, so a dBm range of -120 to -20 becomes 120 and 20. The
             // axis is then set with MinLimit = 120 and MaxLimit = 20.
-            double iMax = Math.Abs(dMaxValue);
-            double iMin = Math.Abs(dMinValue);
+            double dMaxMagnitude = Math.Abs(dMaxValue);
+            double dMinMagnitude = Math.Abs(dMinValue);
 
             int iSeries = 1;
 
-            double[] y = new double[iSeries], x = new double[iSeries];
+            double[] backgroundBar = new double[iSeries], valueBar = new double[iSeries];
 
             
             // The background bar spans the magnitude of the minimum, which for the example range
             // is 120, and it is drawn behind the value bar.
-            y[0] = iMin;
-            x[0] = dVal;
+            backgroundBar[0] = dMinMagnitude;
+            valueBar[0] = dVal;
 
             var series1 = new RowSeries<double>
             {
                 IsHoverable = false,                
-                Values = y,
+                Values = backgroundBar,
                 
                 Stroke = null,
                 Fill = new SolidColorPaint(new SkiaSharp.SKColor(30, 30, 30)), // Background Color
@@ -56,7 +56,7 @@ namespace RFCoordinator.Utilities
             var series2 = new RowSeries<double>
             {
                 IsHoverable = false,
-                Values = x,
+                Values = valueBar,
             };
 
             double dCurrentThresholdDBM = Models.Settings.CurrentThresholdDBM;
@@ -84,8 +84,8 @@ namespace RFCoordinator.Utilities
 
             var xAxis = new Axis
             {
-                MinLimit = iMax,
-                MaxLimit = iMin
+                MinLimit = dMaxMagnitude,
+                MaxLimit = dMinMagnitude
             };
             var yAxis = new Axis
             {
@@ -112,11 +112,9 @@ namespace RFCoordinator.Utilities
         {
             try
             {
-                double dAmplitude = dValueAmplitude;
-
                 // The chart must hold exactly the two dot series built by CreateTimecourse, with
-                // the OK series first and the not-OK series second. Any other layout returns false
-                // and leaves the chart unchanged.
+                // the series above the threshold first and the one at or below it second. Any
+                // other layout returns false and leaves the chart unchanged.
                 int nCount = lvChart.Series.Count();
 
                 if (2 != nCount)
@@ -124,97 +122,97 @@ namespace RFCoordinator.Utilities
                     return false;
                 }
 
-                ISeries lineSeries_OK = lvChart.Series.ElementAt(0);
-                ISeries lineSeries_NotOk = lvChart.Series.ElementAt(1);
+                ISeries dotSeries_Above = lvChart.Series.ElementAt(0);
+                ISeries dotSeries_AtOrBelow = lvChart.Series.ElementAt(1);
 
                 // These minimum and maximum X values are read before the new dot is added. The
                 // removal step below therefore compares the front dots as they were before this
                 // call.
-                double minX_OK = Support.DotSeries_GetMinX(lineSeries_OK);
-                double maxX_OK = Support.DotSeries_GetMaxX(lineSeries_OK);               
-                double minX_NOTOK = Support.DotSeries_GetMinX(lineSeries_NotOk);
-                double maxX_NOTOK = Support.DotSeries_GetMaxX(lineSeries_NotOk);
+                double minX_Above = Support.DotSeries_GetMinX(dotSeries_Above);
+                double maxX_Above = Support.DotSeries_GetMaxX(dotSeries_Above);               
+                double minX_AtOrBelow = Support.DotSeries_GetMinX(dotSeries_AtOrBelow);
+                double maxX_AtOrBelow = Support.DotSeries_GetMaxX(dotSeries_AtOrBelow);
 
                 // Add New
                 WeightedPoint newPoint = new WeightedPoint();
                 // Each new dot goes one step to the right of the newest dot in either series.
                 // Because of this, X values across both series form one increasing sequence.
-                newPoint.X = Math.Max(maxX_OK, maxX_NOTOK) + 1;
+                newPoint.X = Math.Max(maxX_Above, maxX_AtOrBelow) + 1;
                 newPoint.Y = 0;
                 newPoint.Weight = 10;
 
                 // A reading above the threshold goes to series 0, and a reading at or below it
                 // goes to series 1. CreateTimecourse files its first dot the same way.
-                if(dAmplitude > Models.Settings.CurrentThresholdDBM)
+                if(dValueAmplitude > Models.Settings.CurrentThresholdDBM)
                 {
-                    ((ObservableCollection<WeightedPoint>)lineSeries_OK.Values).Add(newPoint);
+                    ((ObservableCollection<WeightedPoint>)dotSeries_Above.Values).Add(newPoint);
                 }
                 else
                 {
-                    ((ObservableCollection<WeightedPoint>)lineSeries_NotOk.Values).Add(newPoint);
+                    ((ObservableCollection<WeightedPoint>)dotSeries_AtOrBelow.Values).Add(newPoint);
                 }
 
                 // Check Count
-                int countOK = ((ObservableCollection<WeightedPoint>)lineSeries_OK.Values).Count();
-                int countNOTOK = ((ObservableCollection<WeightedPoint>)lineSeries_NotOk.Values).Count();
+                int countAbove = ((ObservableCollection<WeightedPoint>)dotSeries_Above.Values).Count();
+                int countAtOrBelow = ((ObservableCollection<WeightedPoint>)dotSeries_AtOrBelow.Values).Count();
 
                 // The count includes the dot just added. Once it reaches 100, one dot is removed
                 // per call to keep the window length.
-                if (countOK + countNOTOK >= s_iMAX_TIMECOURSE_DOTS)
+                if (countAbove + countAtOrBelow >= s_iMAX_TIMECOURSE_DOTS)
                 {
                     // A min X below 0 is treated as an empty series. Whichever series holds the
                     // dot with the lowest X loses its first element, which is its oldest dot. This
                     // works because dots are only ever appended in increasing X.
-                    if (minX_OK >= 0 && minX_NOTOK >= 0)
+                    if (minX_Above >= 0 && minX_AtOrBelow >= 0)
                     {
                         // Then we have Moved TO Middle of Chart    
                         // Then we have Started to REMOVE Items                        
-                        if (minX_OK <= minX_NOTOK)
+                        if (minX_Above <= minX_AtOrBelow)
                         {
-                            ((ObservableCollection<WeightedPoint>)lineSeries_OK.Values).RemoveAt(0);
+                            ((ObservableCollection<WeightedPoint>)dotSeries_Above.Values).RemoveAt(0);
                         }
                         else
                         {
-                            ((ObservableCollection<WeightedPoint>)lineSeries_NotOk.Values).RemoveAt(0);
+                            ((ObservableCollection<WeightedPoint>)dotSeries_AtOrBelow.Values).RemoveAt(0);
                         }
                     }
-                    else if (minX_OK >= 0)
+                    else if (minX_Above >= 0)
                     {
-                        ((ObservableCollection<WeightedPoint>)lineSeries_OK.Values).RemoveAt(0);
+                        ((ObservableCollection<WeightedPoint>)dotSeries_Above.Values).RemoveAt(0);
                     }
-                    else if (minX_NOTOK >= 0)
+                    else if (minX_AtOrBelow >= 0)
                     {
-                        ((ObservableCollection<WeightedPoint>)lineSeries_NotOk.Values).RemoveAt(0);
+                        ((ObservableCollection<WeightedPoint>)dotSeries_AtOrBelow.Values).RemoveAt(0);
                     }
                 }
 
                 // The minimums are re-read after the removal so the window starts at the oldest
                 // dot that is left.
-                minX_OK = Support.DotSeries_GetMinX(lineSeries_OK);
-                minX_NOTOK = Support.DotSeries_GetMinX(lineSeries_NotOk);
+                minX_Above = Support.DotSeries_GetMinX(dotSeries_Above);
+                minX_AtOrBelow = Support.DotSeries_GetMinX(dotSeries_AtOrBelow);
 
                 double minLimit = -1;
                 double maxLimit = -1;
 
                 // If both series count as empty, minLimit stays -1 and the window becomes -1 to
                 // 99.
-                if (minX_OK >= 0 && minX_NOTOK >= 0)
+                if (minX_Above >= 0 && minX_AtOrBelow >= 0)
                 {
-                    minLimit = Math.Min(minX_OK, minX_NOTOK);
+                    minLimit = Math.Min(minX_Above, minX_AtOrBelow);
                 }
-                else if (minX_OK >= 0)
+                else if (minX_Above >= 0)
                 {
-                    minLimit = minX_OK;
+                    minLimit = minX_Above;
                 }
-                else if (minX_NOTOK >= 0)
+                else if (minX_AtOrBelow >= 0)
                 {
-                    minLimit = minX_NOTOK;
+                    minLimit = minX_AtOrBelow;
                 }
 
                 // The window is 100 units wide, starting at the oldest remaining dot.
                 maxLimit = minLimit + s_iMAX_TIMECOURSE_DOTS;
 
-                if (countOK + countNOTOK >= s_iMAX_TIMECOURSE_DOTS)
+                if (countAbove + countAtOrBelow >= s_iMAX_TIMECOURSE_DOTS)
                 {
                     // Once the chart is full, the left limit moves half a unit in so the oldest
                     // dot is not drawn cut off at the edge. Before that, the axis starts at -1 so
@@ -246,9 +244,9 @@ namespace RFCoordinator.Utilities
                 lvChart.YAxes = new List<Axis> { yAxis };
 
                 // The same two series objects are assigned again in their original order, because
-                // the next call relies on index 0 holding the OK series and index 1 the not-OK
-                // series.
-                lvChart.Series = new ISeries[] { lineSeries_OK, lineSeries_NotOk };
+                // the next call relies on index 0 holding the series above the threshold and
+                // index 1 the one at or below it.
+                lvChart.Series = new ISeries[] { dotSeries_Above, dotSeries_AtOrBelow };
 
             }
             catch (Exception ex)
@@ -270,12 +268,10 @@ namespace RFCoordinator.Utilities
         /// <returns></returns>
         public static bool CreateTimecourse(CartesianChart lvChart, double dValueAmplitude)
         {
-            double dAmplitude = dValueAmplitude;
-
             // Both collections are observable so that later updates can add and remove dots in
             // place.
-            ObservableCollection<WeightedPoint> collection_OK = new ObservableCollection<WeightedPoint>();
-            ObservableCollection<WeightedPoint> collection_NotOK = new ObservableCollection<WeightedPoint>();
+            ObservableCollection<WeightedPoint> collection_Above = new ObservableCollection<WeightedPoint>();
+            ObservableCollection<WeightedPoint> collection_AtOrBelow = new ObservableCollection<WeightedPoint>();
 
 
 
@@ -284,22 +280,22 @@ namespace RFCoordinator.Utilities
             firstPoint.Y = 0;
             firstPoint.Weight = 10;
 
-            // A reading at or below the threshold goes to collection_NotOK, and a reading above it
-            // goes to collection_OK. The other empty series starts with no dots.
-            if (dAmplitude <= Models.Settings.CurrentThresholdDBM)
+            // A reading at or below the threshold goes to collection_AtOrBelow, and a reading
+            // above it goes to collection_Above. The other empty series starts with no dots.
+            if (dValueAmplitude <= Models.Settings.CurrentThresholdDBM)
             {
-                collection_NotOK.Add(firstPoint);
+                collection_AtOrBelow.Add(firstPoint);
             }
             else
             {
-                collection_OK.Add(firstPoint);
+                collection_Above.Add(firstPoint);
             }
 
-            // This series sits at index 0 of the chart, and UpdateTimecourse reads it as the OK
-            // series. It holds dots above the threshold, drawn orange-red.
-            ScatterSeries<WeightedPoint> dotSeries_OK = new ScatterSeries<WeightedPoint>
+            // This series sits at index 0 of the chart and holds dots above the threshold, drawn
+            // orange-red.
+            ScatterSeries<WeightedPoint> dotSeries_Above = new ScatterSeries<WeightedPoint>
             {
-                Values = collection_OK,
+                Values = collection_Above,
 
                 GeometrySize = 10, // Size of the Dot
                 MinGeometrySize = 10, // Size of the Dot
@@ -311,9 +307,9 @@ namespace RFCoordinator.Utilities
 
 
             // This series sits at index 1 and holds dots at or below the threshold, drawn green.
-            ScatterSeries<WeightedPoint> dotSeries_NotOK = new ScatterSeries<WeightedPoint>
+            ScatterSeries<WeightedPoint> dotSeries_AtOrBelow = new ScatterSeries<WeightedPoint>
             {
-                Values = collection_NotOK,
+                Values = collection_AtOrBelow,
 
                 GeometrySize = 10, // Size of the Dot
                 MinGeometrySize = 10, // Size of the Dot
@@ -328,7 +324,7 @@ namespace RFCoordinator.Utilities
             Axis xAxis = new Axis
             {
                 MinLimit = -1,
-                MaxLimit = 100
+                MaxLimit = s_iMAX_TIMECOURSE_DOTS
             };
 
             // Every dot has Y = 0, so the range -1 to 1 centres the row of dots vertically.
@@ -348,7 +344,7 @@ namespace RFCoordinator.Utilities
             lvChart.ZoomMode = ZoomAndPanMode.None;
 
 
-            lvChart.Series = new ISeries[] { dotSeries_OK, dotSeries_NotOK };
+            lvChart.Series = new ISeries[] { dotSeries_Above, dotSeries_AtOrBelow };
 
             return true;
         }
@@ -372,16 +368,14 @@ namespace RFCoordinator.Utilities
 
                 // Each monitored frequency becomes one dot placed at the current threshold level
                 // on the amplitude axis, with a weight of 10.
-                int monitoredFreqsCount = Models.Monitored.MonitoredFreqsMHz.Count;
-                foreach (double item in Models.Monitored.MonitoredFreqsMHz)
+                foreach (double monitoredFreq in Models.Monitored.MonitoredFreqsMHz)
                 {
-                    double monitoredFreq = item;
                     double dValue = Models.Settings.CurrentThresholdDBM;
                     int iCount = 10;
 
                     // The stringency is looked up by the frequency's string form, which comes from
                     // double.ToString. The lookup therefore depends on that formatting.
-                    switch (Support.GetStringency(item.ToString()))
+                    switch (Support.GetStringency(monitoredFreq.ToString()))
                     {
                         case Stringency.Strictest:
                             collectionStrictest.Add(new WeightedPoint(monitoredFreq, dValue, iCount));
@@ -529,15 +523,13 @@ namespace RFCoordinator.Utilities
                 ObservableCollection<ObservablePoint> collectionModerate = new ObservableCollection<ObservablePoint>();
                 ObservableCollection<ObservablePoint> collectionLenient = new ObservableCollection<ObservablePoint>();
 
-                foreach (double item in Models.Monitored.MonitoredFreqsMHz)
+                foreach (double monitoredFreq in Models.Monitored.MonitoredFreqsMHz)
                 {
-                    double monitoredFreq = item;
-
                     double dValue = Models.Settings.CurrentThresholdDBM;
 
                     // A frequency with an unknown stringency falls into Strictest here, while the
                     // dot version of this method puts it in Lenient.
-                    switch (Support.GetStringency(item.ToString()))
+                    switch (Support.GetStringency(monitoredFreq.ToString()))
                     {
                         case Stringency.Strictest:
                             collectionStrictest.Add(new ObservablePoint(monitoredFreq, dValue));
@@ -635,12 +627,8 @@ namespace RFCoordinator.Utilities
             // paired with the table row at index i.
             var suppTableData = Models.Monitored.CreateTableData(Models.Settings.IsStrictestChecked, Models.Settings.IsModerateChecked, Models.Settings.IsLenientChecked);
 
-            int nEntries = suppTableData.Count();
-
             foreach (Models.Monitored item in suppTableData)
             {
-                double dNOT_USED = item.MonitoredAmplitudeDBM;
-                string sNOT_USED = item.StrMonitoredAmplitudeDBM;
                 string labelMFreqMHz = item.MonitoredFreqMHz;
 
                 // If there are more entries than table rows, the method stops early and leaves the

@@ -35,9 +35,9 @@ namespace RFCoordinator.Utilities
                 /// ATTENTION: 
                 ///   If you do not "new()" new instances of (LineSeries)objects, then the 
                 ///   lvChart.Series object will only be able to display the last Series.
-                LineSeries<ObservablePoint> repetitiveStocksLineSeries1 = new LineSeries<ObservablePoint>();
-                LineSeries<ObservablePoint> repetitiveStocksLineSeries2;
-                LineSeries<ObservablePoint> repetitiveStocksLineSeries3;
+                LineSeries<ObservablePoint> lineSeries_Subscans = new LineSeries<ObservablePoint>();
+                LineSeries<ObservablePoint> lineSeries_LastTrace;
+                LineSeries<ObservablePoint> lineSeries_Averaged;
 
                 if (bShowAccumulatingSubscans)
                 {
@@ -54,15 +54,15 @@ namespace RFCoordinator.Utilities
                     }
 
                     // Line Series 1
-                    repetitiveStocksLineSeries1.Values = pointsAccumulating;
-                    repetitiveStocksLineSeries1.Fill = null;
-                    repetitiveStocksLineSeries1.GeometryFill = null;
-                    repetitiveStocksLineSeries1.GeometryStroke = null;
-                    repetitiveStocksLineSeries1.Stroke = new SolidColorPaint(new SkiaSharp.SKColor(160, 160, 160, 80)) { StrokeThickness = 1 };  // gray-ish, slightly transparent
+                    lineSeries_Subscans.Values = pointsAccumulating;
+                    lineSeries_Subscans.Fill = null;
+                    lineSeries_Subscans.GeometryFill = null;
+                    lineSeries_Subscans.GeometryStroke = null;
+                    lineSeries_Subscans.Stroke = new SolidColorPaint(new SkiaSharp.SKColor(160, 160, 160, 80)) { StrokeThickness = 1 };  // gray-ish, slightly transparent
                 }
 
                 // Line2
-                repetitiveStocksLineSeries2 = new LineSeries<ObservablePoint>();
+                lineSeries_LastTrace = new LineSeries<ObservablePoint>();
                 if (bShowLastTrace)
                 {
                     int length = Models.Chart.TraceFrequenciesMHz.Count;
@@ -77,15 +77,15 @@ namespace RFCoordinator.Utilities
                     }
 
                     // Line Series 2
-                    repetitiveStocksLineSeries2.Values = pointsLast;
-                    repetitiveStocksLineSeries2.Fill = null;
-                    repetitiveStocksLineSeries2.GeometryFill = null;
-                    repetitiveStocksLineSeries2.GeometryStroke = null;
-                    repetitiveStocksLineSeries2.Stroke = new SolidColorPaint(SKColors.Green) { StrokeThickness = 1 };
+                    lineSeries_LastTrace.Values = pointsLast;
+                    lineSeries_LastTrace.Fill = null;
+                    lineSeries_LastTrace.GeometryFill = null;
+                    lineSeries_LastTrace.GeometryStroke = null;
+                    lineSeries_LastTrace.Stroke = new SolidColorPaint(SKColors.Green) { StrokeThickness = 1 };
 
 
                     // The last trace shows an empty tooltip label.
-                    repetitiveStocksLineSeries2.YToolTipLabelFormatter = (chartPoint) =>
+                    lineSeries_LastTrace.YToolTipLabelFormatter = (chartPoint) =>
                     {
                         return $"";
                     };
@@ -93,7 +93,7 @@ namespace RFCoordinator.Utilities
                 }
 
                 // Line Series 3
-                repetitiveStocksLineSeries3 = new LineSeries<ObservablePoint>();
+                lineSeries_Averaged = new LineSeries<ObservablePoint>();
                 if (bShowAverageTrace)
                 {
                     // The length is taken from TraceFrequenciesMHz, but the values are read from
@@ -110,13 +110,13 @@ namespace RFCoordinator.Utilities
                     }
 
                     // Line Series 3
-                    repetitiveStocksLineSeries3.Values = pointsAveraged;
-                    repetitiveStocksLineSeries3.Fill = null;
-                    repetitiveStocksLineSeries3.GeometryFill = null;
-                    repetitiveStocksLineSeries3.GeometryStroke = null;
-                    repetitiveStocksLineSeries3.Stroke = new SolidColorPaint(new SkiaSharp.SKColor(0, 224, 0, 80)) { StrokeThickness = 1 };  // Light Green,  slightly transparent
+                    lineSeries_Averaged.Values = pointsAveraged;
+                    lineSeries_Averaged.Fill = null;
+                    lineSeries_Averaged.GeometryFill = null;
+                    lineSeries_Averaged.GeometryStroke = null;
+                    lineSeries_Averaged.Stroke = new SolidColorPaint(new SkiaSharp.SKColor(0, 224, 0, 80)) { StrokeThickness = 1 };  // Light Green,  slightly transparent
 
-                    repetitiveStocksLineSeries3.YToolTipLabelFormatter = (chartPoint) =>
+                    lineSeries_Averaged.YToolTipLabelFormatter = (chartPoint) =>
                     {
                         return $"{chartPoint.Coordinate.SecondaryValue.ToString("F2")}, {chartPoint.Coordinate.PrimaryValue}";
                     };
@@ -131,7 +131,7 @@ namespace RFCoordinator.Utilities
 
 
                 // Line Series 5
-                LineSeries<ObservablePoint> lineSeries_Last = new LineSeries<ObservablePoint>();
+                LineSeries<ObservablePoint> lineSeries_SweepMarker = new LineSeries<ObservablePoint>();
 
                 try
                 {
@@ -150,20 +150,20 @@ namespace RFCoordinator.Utilities
                             }
 
 
-                            ObservablePoint[] pointsLast = new ObservablePoint[2];
+                            ObservablePoint[] pointsMarker = new ObservablePoint[2];
                             // The marker runs as a diagonal across the full visible amplitude
                             // range, from the second-last accumulated frequency at the minimum to
                             // the last one at the maximum. This shows where the sweep has reached.
-                            pointsLast[0] = new ObservablePoint(Models.Subscan.AccumulatorX[length - 2], minAmpl);
-                            pointsLast[1] = new ObservablePoint(Models.Subscan.AccumulatorX[length - 1], maxAmpl);
+                            pointsMarker[0] = new ObservablePoint(Models.Subscan.AccumulatorX[length - 2], minAmpl);
+                            pointsMarker[1] = new ObservablePoint(Models.Subscan.AccumulatorX[length - 1], maxAmpl);
 
-                            lineSeries_Last.Values = pointsLast;
-                            lineSeries_Last.Fill = null;
-                            lineSeries_Last.GeometryFill = null;
-                            lineSeries_Last.GeometryStroke = null;
-                            lineSeries_Last.Stroke = new SolidColorPaint(SKColors.White) { StrokeThickness = 0.5f };
+                            lineSeries_SweepMarker.Values = pointsMarker;
+                            lineSeries_SweepMarker.Fill = null;
+                            lineSeries_SweepMarker.GeometryFill = null;
+                            lineSeries_SweepMarker.GeometryStroke = null;
+                            lineSeries_SweepMarker.Stroke = new SolidColorPaint(SKColors.White) { StrokeThickness = 0.5f };
 
-                            lineSeries_Last.YToolTipLabelFormatter = (chartPoint) =>
+                            lineSeries_SweepMarker.YToolTipLabelFormatter = (chartPoint) =>
                             {
                                 return $"{chartPoint.Coordinate.SecondaryValue.ToString("F2")}, {chartPoint.Coordinate.PrimaryValue.ToString("F0")}";
                             };
@@ -179,45 +179,45 @@ namespace RFCoordinator.Utilities
                 }
 
                 // Line Series 6
-                var dotSeries_OK = new ScatterSeries<WeightedPoint>();
+                var dotSeries_Strictest = new ScatterSeries<WeightedPoint>();
                 var dotSeries_Moderate = new ScatterSeries<WeightedPoint>();
-                var dotSeries_NotOK = new ScatterSeries<WeightedPoint>();
+                var dotSeries_Lenient = new ScatterSeries<WeightedPoint>();
 
-                CreateFrequencySetCollectionSeriesPoints(ref dotSeries_OK, ref dotSeries_Moderate, ref dotSeries_NotOK);
+                CreateFrequencySetCollectionSeriesPoints(ref dotSeries_Strictest, ref dotSeries_Moderate, ref dotSeries_Lenient);
 
                 if (bShowAccumulatingSubscans && bShowLastTrace && bShowAverageTrace) // 3 things Showing In Chart
                 {
-                    lvChart.Series = new ISeries[] { repetitiveStocksLineSeries1, lineSeries_Last, repetitiveStocksLineSeries2, repetitiveStocksLineSeries3, lineSeries_Threshold, dotSeries_OK, dotSeries_Moderate, dotSeries_NotOK };
+                    lvChart.Series = new ISeries[] { lineSeries_Subscans, lineSeries_SweepMarker, lineSeries_LastTrace, lineSeries_Averaged, lineSeries_Threshold, dotSeries_Strictest, dotSeries_Moderate, dotSeries_Lenient };
                 }
                 else if (bShowAccumulatingSubscans && bShowLastTrace) // 2 things Showing In Chart: Ready for Chart.series.add(s);
                 {
                     // Series are listed from back to front. Traces come first, then the threshold
                     // line, then the monitored dots, so the dots are drawn on top.
-                    lvChart.Series = new ISeries[] { repetitiveStocksLineSeries1, lineSeries_Last, repetitiveStocksLineSeries2, lineSeries_Threshold, dotSeries_OK, dotSeries_Moderate, dotSeries_NotOK };
+                    lvChart.Series = new ISeries[] { lineSeries_Subscans, lineSeries_SweepMarker, lineSeries_LastTrace, lineSeries_Threshold, dotSeries_Strictest, dotSeries_Moderate, dotSeries_Lenient };
                 }
                 else if (bShowAccumulatingSubscans && bShowAverageTrace) // 2 things Showing In Chart: Ready for Chart.series.add(s);
                 {
-                    lvChart.Series = new ISeries[] { repetitiveStocksLineSeries1, lineSeries_Last, repetitiveStocksLineSeries3, lineSeries_Threshold, dotSeries_OK, dotSeries_Moderate, dotSeries_NotOK };
+                    lvChart.Series = new ISeries[] { lineSeries_Subscans, lineSeries_SweepMarker, lineSeries_Averaged, lineSeries_Threshold, dotSeries_Strictest, dotSeries_Moderate, dotSeries_Lenient };
                 }
                 else if (bShowLastTrace && bShowAverageTrace) // 2 things Showing In Chart: Ready for Chart.series.add(s);
                 {
-                    lvChart.Series = new ISeries[] { repetitiveStocksLineSeries2, repetitiveStocksLineSeries3, lineSeries_Threshold, dotSeries_OK, dotSeries_Moderate, dotSeries_NotOK };
+                    lvChart.Series = new ISeries[] { lineSeries_LastTrace, lineSeries_Averaged, lineSeries_Threshold, dotSeries_Strictest, dotSeries_Moderate, dotSeries_Lenient };
                 }
                 else if (bShowAccumulatingSubscans) // 1 thing Showing In Chart: Ready for Chart.series.add(s);
                 {
-                    lvChart.Series = new ISeries[] { repetitiveStocksLineSeries1, lineSeries_Last, lineSeries_Threshold, dotSeries_OK, dotSeries_Moderate, dotSeries_NotOK };
+                    lvChart.Series = new ISeries[] { lineSeries_Subscans, lineSeries_SweepMarker, lineSeries_Threshold, dotSeries_Strictest, dotSeries_Moderate, dotSeries_Lenient };
                 }
                 else if (bShowLastTrace) // 1 thing Showing In Chart: Ready for Chart.series.add(s);
                 {
-                    lvChart.Series = new ISeries[] { repetitiveStocksLineSeries2, lineSeries_Threshold, dotSeries_OK, dotSeries_Moderate, dotSeries_NotOK };
+                    lvChart.Series = new ISeries[] { lineSeries_LastTrace, lineSeries_Threshold, dotSeries_Strictest, dotSeries_Moderate, dotSeries_Lenient };
                 }
                 else if (bShowAverageTrace) // 1 thing Showing In Chart: Ready for Chart.series.add(s);
                 {
-                    lvChart.Series = new ISeries[] { repetitiveStocksLineSeries3, lineSeries_Threshold, dotSeries_OK, dotSeries_Moderate, dotSeries_NotOK };
+                    lvChart.Series = new ISeries[] { lineSeries_Averaged, lineSeries_Threshold, dotSeries_Strictest, dotSeries_Moderate, dotSeries_Lenient };
                 }
                 else // 0 things Showing In Chart: Ready for Chart.series.add(s);
                 {
-                    lvChart.Series = new ISeries[] { lineSeries_Threshold, dotSeries_OK, dotSeries_Moderate, dotSeries_NotOK };
+                    lvChart.Series = new ISeries[] { lineSeries_Threshold, dotSeries_Strictest, dotSeries_Moderate, dotSeries_Lenient };
                 }
             }
             catch (Exception ex)
@@ -243,12 +243,12 @@ namespace RFCoordinator.Utilities
                 CreateThresholdLineSeries(ref lineSeries_Threshold, (int)Models.Settings.CurrentStartFreqMHz.Value, (int)Models.Settings.CurrentStopFreqMHz.Value);
 
                 // So we can show Monitored Frequencies as dots;
-                var dotSeries_OK = new ScatterSeries<WeightedPoint>();
+                var dotSeries_Strictest = new ScatterSeries<WeightedPoint>();
                 var dotSeries_Moderate = new ScatterSeries<WeightedPoint>();
-                var dotSeries_NotOk = new ScatterSeries<WeightedPoint>();
+                var dotSeries_Lenient = new ScatterSeries<WeightedPoint>();
 
                 // Do this here because the MonitoredFreq amplitudes can change...
-                CreateFrequencySetCollectionSeriesPoints(ref dotSeries_OK, ref dotSeries_Moderate, ref dotSeries_NotOk);
+                CreateFrequencySetCollectionSeriesPoints(ref dotSeries_Strictest, ref dotSeries_Moderate, ref dotSeries_Lenient);
 
                 if(!bShowMonitoredDots)
                 {
@@ -256,7 +256,7 @@ namespace RFCoordinator.Utilities
                 }
                 else
                 {
-                    lvChart.Series = new ISeries[] { lineSeries_Threshold, dotSeries_OK, dotSeries_Moderate, dotSeries_NotOk };
+                    lvChart.Series = new ISeries[] { lineSeries_Threshold, dotSeries_Strictest, dotSeries_Moderate, dotSeries_Lenient };
                 }  
             }
             catch (Exception ex)
@@ -278,17 +278,17 @@ namespace RFCoordinator.Utilities
                 PrepSpectrumChart(lvChart);
 
                 int length = Models.Chart.TraceFrequenciesMHz.Count;
-                ObservablePoint[] diyObservablePoints = new ObservablePoint[length];
+                ObservablePoint[] pointsLast = new ObservablePoint[length];
 
                 // NOTE: DO NOT sort Points Manually. The below loop creates the data pairs in the
                 // same order we are putting them in (array and List are already sorted).
                 for (int di = 0; di < length; di++)
                 {
-                    diyObservablePoints[di] = new ObservablePoint(Models.Chart.TraceFrequenciesMHz[di], Models.Chart.TraceAmplitudesDBM[di]);
+                    pointsLast[di] = new ObservablePoint(Models.Chart.TraceFrequenciesMHz[di], Models.Chart.TraceAmplitudesDBM[di]);
                 }
 
                 LineSeries<ObservablePoint> lineSeries_Last = new LineSeries<ObservablePoint>();
-                lineSeries_Last.Values = diyObservablePoints;
+                lineSeries_Last.Values = pointsLast;
                 lineSeries_Last.Fill = null;
                 lineSeries_Last.GeometryFill = null;
                 lineSeries_Last.GeometryStroke = null;
@@ -301,15 +301,15 @@ namespace RFCoordinator.Utilities
                 ///
                 /// Bulleted Point Chart                
                 ///
-                var dotSeries_OK = new ScatterSeries<WeightedPoint>();
+                var dotSeries_Strictest = new ScatterSeries<WeightedPoint>();
                 var dotSeries_Moderate = new ScatterSeries<WeightedPoint>();
-                var dotSeries_NotOK = new ScatterSeries<WeightedPoint>();
+                var dotSeries_Lenient = new ScatterSeries<WeightedPoint>();
 
-                CreateFrequencySetCollectionSeriesPoints(ref dotSeries_OK, ref dotSeries_Moderate, ref dotSeries_NotOK);
+                CreateFrequencySetCollectionSeriesPoints(ref dotSeries_Strictest, ref dotSeries_Moderate, ref dotSeries_Lenient);
 
-                // In this order the threshold line is drawn over the OK and Moderate dots but
-                // under the third dot series.
-                lvChart.Series = new ISeries[] { lineSeries_Last, dotSeries_OK, dotSeries_Moderate, lineSeries_Threshold, dotSeries_NotOK };
+                // In this order the threshold line is drawn over the Strictest and Moderate dots
+                // but under the Lenient dots.
+                lvChart.Series = new ISeries[] { lineSeries_Last, dotSeries_Strictest, dotSeries_Moderate, lineSeries_Threshold, dotSeries_Lenient };
             }
             catch(Exception ex)
             {

@@ -19,7 +19,7 @@ namespace RFCoordinator.Utilities
             // Demo heat map of a 100 by 100 grid of random weights. The weight of each cell is
             // sampled on the three-colour map below, so the lowest weights take the first colour
             // and the highest the last.
-            HeatSeries<WeightedPoint> repetitiveStocksAreaSeries = new()
+            HeatSeries<WeightedPoint> heatSeries = new()
             {
                 HeatMap = new LvcColor[]
                 {
@@ -29,16 +29,16 @@ namespace RFCoordinator.Utilities
                 LiveChartsSkiaSharp.AsLvcColor(SKColors.DarkSlateGray),
                 LiveChartsSkiaSharp.AsLvcColor(SKColors.Blue),
                 },
-                Values = GenerateRandomRepetitiveStocksAlteration(),
+                Values = GenerateRandomWeights(),
                 PointPadding = new Padding(0, 0, 0, 0)
             };
 
             // Replaces every series on the chart, so any trace shown before is dropped. The method
             // always returns true.
-            lvChart.Series = new HeatSeries<WeightedPoint>[] { repetitiveStocksAreaSeries };
+            lvChart.Series = new HeatSeries<WeightedPoint>[] { heatSeries };
 
             // Generate fake values for this demo
-            WeightedPoint[] GenerateRandomRepetitiveStocksAlteration()
+            WeightedPoint[] GenerateRandomWeights()
             {
                 // 100 rows times 100 columns gives exactly 10000 points, so pos never runs past
                 // the end of the array.
@@ -47,23 +47,19 @@ namespace RFCoordinator.Utilities
 
                 var i = 0;
                 var j = 0;
-                var alteration = 0;
-                var stock = 0;
                 var pos = 0;
 
                 for (i = 0; i < 100; i++)
                 {
                     for (j = 0; j < 100; j++)
                     {
-                        alteration = i; // day;
-                        stock = j; // stock;
                         // The upper bound of Random.Next is exclusive, so weights fall in 100 to
                         // 299.
-                        var stock_value = random.Next(100, 300);
+                        var weight = random.Next(100, 300);
 
                         // X is the outer index i and Y the inner index j, so each of the 100 X
                         // columns is filled with 100 Y cells before X moves on.
-                        values[pos++] = new WeightedPoint(alteration, stock, stock_value);
+                        values[pos++] = new WeightedPoint(i, j, weight);
                     }
                 }
 
