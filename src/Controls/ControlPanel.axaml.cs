@@ -388,10 +388,10 @@ public partial class ControlPanel : UserControl
 
                     // Reserved entries are numbered from 1, while the channel and lockout bands
                     // below are numbered from 0.
-                    foreach (double sweepFreq in ReservedFrequenciesList_FrequenciesMHz)
+                    foreach (double reservedFreq in ReservedFrequenciesList_FrequenciesMHz)
                     {
                         string entry = string.Format("[{0}] {1} MHz", iRank++,
-                                            sweepFreq.ToString("#.000"));
+                                            reservedFreq.ToString("#.000"));
                         message += entry + Environment.NewLine;
                     }
 
@@ -643,10 +643,10 @@ public partial class ControlPanel : UserControl
         }
 
         double dStartFreqMHz = (double)_numStartFreq.Value;
-        double tempStop      = (double)_numStopFreq.Value;
+        double dStopFreqMHz  = (double)_numStopFreq.Value;
         // This mirrors the start handler with the edited stop frequency as the fixed end, so any
         // span correction moves the start frequency down.
-        double dSpanMHz      = tempStop - dStartFreqMHz;
+        double dSpanMHz      = dStopFreqMHz - dStartFreqMHz;
 
         // SAME LOGIC FOR START (EXCEPT DIRECTION)
 
@@ -654,7 +654,7 @@ public partial class ControlPanel : UserControl
         {
             // If there is no room below, Settings keeps the last range and the edit is undone when
             // the controls are rewritten.
-            if ((tempStop - Device.MinSpanMHz) > Device.MinFrequencyMHz)
+            if ((dStopFreqMHz - Device.MinSpanMHz) > Device.MinFrequencyMHz)
             {
                 Settings.CurrentStartFreqMHz = (double)_numStopFreq.Value - Device.MinSpanMHz;
                 Settings.CurrentStopFreqMHz  = (double)_numStopFreq.Value;
@@ -714,7 +714,6 @@ public partial class ControlPanel : UserControl
     public void SetGenLock(bool bIsLocked)
     {
         CheckBox chkGenLock = this.Find<CheckBox>("chkGenLock");
-        Button btnGenerate  = this.Find<Button>("btn_Generate");
 
         if (bIsLocked)
         {
@@ -743,7 +742,6 @@ public partial class ControlPanel : UserControl
     private void OnLockChanged(object sender, RoutedEventArgs e)
     {
         CheckBox chkGenLock = this.Find<CheckBox>("chkGenLock");
-        Button btnGenerate = this.Find<Button>("btn_Generate");
 
         // Here IsChecked is treated as never null, which assumes a two-state checkbox.
         SetGenLock((bool)chkGenLock.IsChecked);
@@ -884,7 +882,7 @@ public partial class ControlPanel : UserControl
 
         //--------------------------------------------------------------------------------------
 
-        ulong minimumDelta_Hz = (ulong)299000;
+        ulong minimumDelta_Hz = IntermodCalculator.MinimumSpacing_Hz;
 
         // Candidates are in Hz, so 299000 means any two transmit frequencies in a generated set
         // are kept at least 0.299 MHz apart. For example, 470.000 and 470.250 MHz are 250000 Hz
@@ -1002,7 +1000,7 @@ public partial class ControlPanel : UserControl
         foreach (var freqHz in smartImdFreeTxs.RankedStrictestTxs)
         {
             string item = string.Format("[{0}] {1} MHz", iRank++,   
-                            ((double)freqHz / 1e6).ToString("#.000"));
+                            (freqHz / 1e6).ToString("#.000"));
             strMessage += item + Environment.NewLine;
         }
 
@@ -1011,7 +1009,7 @@ public partial class ControlPanel : UserControl
         foreach (var freqHz in smartImdFreeTxs.RankedModerateTxs)
         {
             string item = string.Format("[{0}] {1} MHz", iRank++,
-                            ((double)freqHz / 1e6).ToString("#.000"));
+                            (freqHz / 1e6).ToString("#.000"));
             strMessage += item + Environment.NewLine;
         }
 
@@ -1020,7 +1018,7 @@ public partial class ControlPanel : UserControl
         foreach (var freqHz in smartImdFreeTxs.RankedLenientTxs)
         {
             string item = string.Format("[{0}] {1} MHz", iRank++,
-                            ((double)freqHz / 1e6).ToString("#.000"));
+                            (freqHz / 1e6).ToString("#.000"));
             strMessage += item + Environment.NewLine;
         }
     }

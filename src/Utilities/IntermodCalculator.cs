@@ -14,7 +14,7 @@ namespace RFCoordinator.Utilities
         // frequency or to a 3rd order product of two of them. The spacing is the minimum delta
         // that ControlPanel hands to SmartImdFreeTxs.Calculate.
         private const long CandidateStep_Hz = 25000;
-        private const long MinimumSpacing_Hz = 299000;
+        public const long MinimumSpacing_Hz = 299000;
 
         /// <summary>
         /// The module's shared state is the last full trace, which the scan keeps in Models.Chart,
