@@ -87,12 +87,11 @@ public partial class MonitoredItem : UserControl
 			}
 
 			ObservableCollection<Monitored> data = Monitored.CreateTableData(bIsStrictestChecked, bIsModerateChecked, bIsLenientChecked);
-			int nElems = data.Count;
 
 			int idxNextElem = 0;
 			foreach (Monitored elem in data)
 			{
-				double dth = elem.MonitoredAmplitudeDBM;
+				double dAmplitudeDBM = elem.MonitoredAmplitudeDBM;
 				string str_dbm = elem.StrMonitoredAmplitudeDBM;
 				string strFreqText = elem.MonitoredFreqMHz;
 				// A frequency string that fails to parse throws. The catch below reports it, and
@@ -129,7 +128,7 @@ public partial class MonitoredItem : UserControl
 					if (AppData.IsPermittedToScan)
 					{
 						// floordB = -120, ceildB = 0
-						Charts.ShowHorizontalMonitoredFreq(chart1, dth, -120, 0);
+						Charts.ShowHorizontalMonitoredFreq(chart1, dAmplitudeDBM, -120, 0);
 					}
 				}
 
@@ -152,11 +151,11 @@ public partial class MonitoredItem : UserControl
 						// history is kept between calls.
 						if (chart2.Series == null || chart2.Series.Count() == 0)
 						{
-							Charts.CreateTimecourse(chart2, dth);
+							Charts.CreateTimecourse(chart2, dAmplitudeDBM);
 						}
 						else
 						{
-							Charts.UpdateTimecourse(chart2, dth);
+							Charts.UpdateTimecourse(chart2, dAmplitudeDBM);
 						}
 					}
 				}
@@ -238,13 +237,10 @@ public partial class MonitoredItem : UserControl
 			}
 
 			ObservableCollection<Monitored> data = Monitored.CreateTableData(bIsStrictestChecked, bIsModerateChecked, bIsLenientChecked);
-			int nElems = data.Count;
 
 			int idxNextElem = 0;
 			foreach (Monitored elem in data)
 			{
-				double dth = elem.MonitoredAmplitudeDBM;
-				string str_dbm = elem.StrMonitoredAmplitudeDBM;
 				string strFreqText = elem.MonitoredFreqMHz;
 				double dF = double.Parse(strFreqText);
 

@@ -32,7 +32,7 @@ namespace RFCoordinator.Models
 
         /// <summary>
         /// Maintains the index in the trace data for each monitored frequency.
-        /// Used to ensure succesivee axis lines have increasing frequencies
+        /// Used to ensure successive axis lines have increasing frequencies
         /// </summary>
         public static List<double> IndicesOfMonitoredFreqsInTraceData = new List<double>();
 
@@ -290,7 +290,6 @@ namespace RFCoordinator.Models
             // Replaces the whole shared collection instead of editing rows in place, so callers
             // should bind to the returned or current TableData.
             TableData = newData; // Monitored.cs object class uses this table data to update each item's amplitude along with its foreground progressbar color (red if amplitude > System threshold else green)
-            int cnt = TableData.Count;
             return TableData;
         }
 
@@ -331,7 +330,6 @@ namespace RFCoordinator.Models
             }
             // Overwrites any table built earlier by CreateTableData.
             TableData = newData;
-            int cnt = TableData.Count;
             return newData;
         }
     }
