@@ -76,7 +76,7 @@ namespace RFCoordinator
                     // whatever it returns, and the licence and splash steps never run.
                     if (false == await Support.OnLoadRfeModule())
                     {
-                        bool rc = await Support.OnTestConnect();
+                        await Support.OnTestConnect();
                         return;
                     }
 
@@ -150,9 +150,6 @@ namespace RFCoordinator
                     }
                     try
                     {
-                        var wa = MainWindowViewModel._ourControlPanel.Find<Button>("btnStart");
-                        var wb = MainWindowViewModel._ourControlPanel.Find<Button>("btnStop");
-
                         // Call handler and take action on foo.Result
                         using (var foo = await MyLicensing.HandleRegistration(splashScreen))
                         {

@@ -108,7 +108,6 @@ namespace RFCoordinator
             {
                 IsFirstTime_OnInitialized_TableItems = false;
 
-                int ShouldBeZero = Monitored.OurTableItems.Count;
                 Charts.ShowEmptyChart(OurSpectrumChart);
                 Charts.ShowMonitoredFrequencyLabels();
             }
@@ -117,7 +116,6 @@ namespace RFCoordinator
 
         public async void btn_OnClick(object sender, RoutedEventArgs e)
         {
-            var btn = sender as Button;
             var mnu = sender as MenuItem;
             if (mnu != null)
             {

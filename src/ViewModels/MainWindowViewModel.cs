@@ -13,7 +13,7 @@ namespace RFCoordinator.ViewModels;
 
 public partial class MainWindowViewModel : ObservableObject
 {
-    #region Contructor
+    #region Constructor
 
     /// <summary>
     /// Static, so only the first view model ever built becomes AppData.OurDataContext; later
@@ -36,7 +36,7 @@ public partial class MainWindowViewModel : ObservableObject
         }
     }
 
-    #endregion Contructor
+    #endregion Constructor
 
     #region Globals
 

@@ -33,27 +33,27 @@ public partial class AboutBox : Window
 
         // Each driver check reports its description through the ref string. That text is shown
         // only when the check returns true; otherwise NONE is shown.
-        string infoStr = "";
-        bool driverInstalled = USBSerialDriver.CheckInstalledSerialDrivers(ref infoStr);
-        string st = "";
-        bool driverLoaded = USBSerialDriver.CheckLoadedSerialDrivers(ref st);
+        string installedInfoStr = "";
+        bool driverInstalled = USBSerialDriver.CheckInstalledSerialDrivers(ref installedInfoStr);
+        string loadedInfoStr = "";
+        bool driverLoaded = USBSerialDriver.CheckLoadedSerialDrivers(ref loadedInfoStr);
 
         if (driverInstalled == true)
         {
-            txtDriverInstalled.Text = $@"Installed USB-Serial Driver:  {infoStr}";
+            txtDriverInstalled.Text = $@"Installed USB-Serial Driver:  {installedInfoStr}";
         }
         else
         {
-            txtDriverInstalled.Text = $@"Installed USB-Serial Driver:  {"NONE"}";
+            txtDriverInstalled.Text = "Installed USB-Serial Driver:  NONE";
         }
 
         if (driverLoaded == true)
         {
-            txtDriverLoaded.Text = $@"Loaded USB-Serial Driver:  {st}";
+            txtDriverLoaded.Text = $@"Loaded USB-Serial Driver:  {loadedInfoStr}";
         }
         else
         {
-            txtDriverLoaded.Text = $@"Loaded USB-Serial Driver:  {"NONE"}";
+            txtDriverLoaded.Text = "Loaded USB-Serial Driver:  NONE";
         }
 
         // The serial reads UNKNOWN both when there is no device object and when the device has no
@@ -66,12 +66,12 @@ public partial class AboutBox : Window
             }
             else
             {
-                txtDeviceSerial.Text = $@"Device S/N:  {"UNKNOWN"}";
+                txtDeviceSerial.Text = "Device S/N:  UNKNOWN";
             }
         }
         else
         {
-            txtDeviceSerial.Text = $@"Device S/N:  {"UNKNOWN"}";
+            txtDeviceSerial.Text = "Device S/N:  UNKNOWN";
         }
     }
 
@@ -105,7 +105,6 @@ public partial class AboutBox : Window
     /// </summary>
     public void btn_OnClick(object? sender, RoutedEventArgs e)
     {
-        Button? button_not_used = this.Find<Button>("btnClose");
         Button? senderButton = sender as Button;
         string? senderName = senderButton.Name;
 
