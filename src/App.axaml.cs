@@ -17,8 +17,6 @@ using RFCoordinator.Models;
 using RFCoordinator.Utilities;
 using RFCoordinator.Controls;
 
-using System.Runtime.InteropServices.JavaScript;
-
 using Avalonia.Controls;
 using Avalonia.Layout;
 

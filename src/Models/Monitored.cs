@@ -8,7 +8,6 @@ using RFCoordinator.Views;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using static System.Net.Mime.MediaTypeNames;
 using static RFCoordinator.Models.Chart;
 using static RFCoordinator.Utilities.Support;
 

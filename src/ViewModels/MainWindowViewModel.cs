@@ -7,7 +7,6 @@ using RFCoordinator.Models;
 using RFCoordinator.Utilities;
 using RFCoordinator.Views;
 using RFCoordinator.Controls;
-using static System.Runtime.InteropServices.JavaScript.JSType;
 
 namespace RFCoordinator.ViewModels;
 
